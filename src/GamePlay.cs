@@ -348,7 +348,7 @@ public class GamePlay: MonoBehaviour
         {
             //Video is available, show the Video.
             Vungle.playAd(true, "TestTag", 6);
-            // HandleShowResult never runs for this path, so fail and timesof stay set.
+            // InitializeVungle hands the watched ad on to HandleShowResult.
             InitializeVungle.rewardedAd = true;
         }
         else
@@ -371,7 +371,7 @@ public class GamePlay: MonoBehaviour
         }
     }
 
-    private void HandleShowResult(ShowResult result)
+    public void HandleShowResult(ShowResult result)
     {
         switch (result)
         {
