@@ -220,7 +220,7 @@ public class GamePlay: MonoBehaviour
         coin.text = PlayerPrefs.GetInt("Coins").ToString();
         
         Debug.Log("Percentage: " + Percentage);
-        GameCompleteCoin.text = "Coins Collected :" + ( Ring*5).ToString();
+        GameCompleteCoin.text = "Coins Collected :" + gameCoins.ToString();
         // Integer division, so 74% gives 2. Stars needs an entry for every star counted, and
         // ResumeLevel can push timer above Time.
         int Worth = (int)Percentage / 25;
