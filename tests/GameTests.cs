@@ -5,14 +5,14 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using Xunit;
 
-// Each job is played as typed lines through the example's scenes. The engine's state is static,
+// Each test plays typed lines through the example's scenes. The engine's state is static,
 // so the tests stay in this one class, which xunit runs one test at a time.
-public class JobTests
+public class GameTests
 {
     const string StorePage = "OpenURL market://details?id=com.cysario.stuntbike";
     readonly StringWriter output = new StringWriter();
 
-    public JobTests()
+    public GameTests()
     {
         PlayerPrefs.DeleteAll();
         Advertisement.ready = true;
